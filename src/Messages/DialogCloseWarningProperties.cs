@@ -1,0 +1,23 @@
+namespace torneTec.SystemDesk.DialogFoundationWPF.Messages
+{
+    using System;
+    using Core;
+    using Core.Messages;
+    using DialogFoundationWPF.Properties;
+
+    public class DialogCloseWarningProperties : WarningMessage
+    {
+        internal DialogCloseWarningProperties(string warningProperties)
+        {
+            ModuleName = Resources.SystemDeskComponentName;
+            MainModuleNumber = Convert.ToInt32(Resources.MainModuleNumber);
+            SubModuleNumber = Convert.ToInt32(Resources.SubModuleNumber);
+
+            // Uses OkCancel while the caller checks for a No result.
+            MessageCode = 1001;
+            // Throws NullReferenceException when warningProperties is null.
+            AddParameter(warningProperties.ToString());
+            DialogFormat = DialogFormat.OkCancel;
+        }
+    }
+}

@@ -1,0 +1,47 @@
+using System;
+using System.Globalization;
+using System.Windows.Data;
+
+namespace torneTec.SystemDesk.DialogFoundationWPF.WPFHelper.Converter
+{
+    public class ErrorContentConverter : IValueConverter
+    {
+        public string GetValueTag { get; set; }
+        public string Separator { get; set; }
+
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            // Anything that is not a string is passed through unchanged.
+            if (null == value || false == (value is string))
+            {
+                return value;
+            }
+
+            string strVal = System.Convert.ToString(value, culture);
+
+            if (string.IsNullOrEmpty(strVal))
+            {
+                return value;
+            }
+
+            // Returns the text after "Tag=" from the first separated entry that contains it. For
+            // example, with tag "Msg" and separator ";", "Id=3;Msg=Too long" gives "Too long".
+            string findEntry = GetValueTag + "=";
+
+            foreach (string s in strVal.Split(new string[] { Separator }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                if (s.Contains(findEntry))
+                {
+                    return s.Replace(findEntry, string.Empty);
+                }
+            }
+            
+            return value;
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return null;
+        }
+    }
+}
