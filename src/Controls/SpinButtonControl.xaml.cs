@@ -2,7 +2,7 @@
 
 using System;
 using System.Windows;
-using torneTec.SystemDesk.DialogFoundationWPF.Helper;
+using torneTec.SystemDesk.DialogFoundationWPF.DialogBase.Helper;
 using DevExpress.Xpf.Editors;
 using System.Windows.Controls;
 using System.Globalization;
