@@ -42,6 +42,7 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
 			// The IsNullable value set here makes the check box two-state, so IsChecked starts at
 			// false and never begins as null.
 			InitializeComponent();
+			base.DataContextChanged += DataContextChanged;
 			this.SetValue(IsNullableProperty, false);
 			this.SetValue(IsReadOnlyProperty, false);
 			this.SetValue(CheckBoxControl.IsCheckedProperty, false);

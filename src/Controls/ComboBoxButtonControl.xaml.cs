@@ -180,6 +180,7 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
 		public ComboBoxButtonControl()
 		{
 			InitializeComponent();
+			base.DataContextChanged += DataContextChanged;
 			// IsEnabled starts true so the inner controls stay usable; without it the property
 			// would read as false.
 			this.SetValue(IsEnabledProperty, true);

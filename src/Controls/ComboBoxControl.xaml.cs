@@ -77,6 +77,7 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
         public ComboBoxControl()
         {
             InitializeComponent();
+            base.DataContextChanged += DataContextChanged;
             SetValue(IsEnabledProperty, true);
         }
 

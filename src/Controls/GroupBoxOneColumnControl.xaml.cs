@@ -82,14 +82,16 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
 
             /// <summary>
             /// Each control goes into the next row of column 0. The return value is the new count
-            /// rather than the index of the item. Non-control values are ignored. No row
-            /// definitions exist, so the Grid clamps every row index to the single implicit row.
+            /// rather than the index of the item. Non-control values are ignored. The grid gets an
+            /// Auto-height row for each row index it does not have yet.
             /// </summary>
             public override int Add(object value)
             {
                 var control = value as Control;
                 if (control != null)
                 {
+                    if (ParentControl.gridTwoRowContent.RowDefinitions.Count <= itemCount)
+                        ParentControl.gridTwoRowContent.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
                     ParentControl.gridTwoRowContent.Children.Add(control);
                     control.SetValue(Grid.RowProperty, itemCount);
                     control.SetValue(Grid.ColumnProperty, 0);

@@ -91,14 +91,16 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
 
             /// <summary>
             /// The third Left item gets row 2 in column 0, whatever the Right side holds. The
-            /// return value is the running count, and non-control values are skipped. Without row
-            /// definitions, every row index collapses onto the one implicit row.
+            /// return value is the running count, and non-control values are skipped. The grid gets
+            /// an Auto-height row for each row index it does not have yet.
             /// </summary>
             public override int Add(object value)
             {
                 var control = value as Control;
                 if (control != null)
                 {
+                    if (ParentControl.gridTwoRowContent.RowDefinitions.Count <= itemCount)
+                        ParentControl.gridTwoRowContent.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
                     ParentControl.gridTwoRowContent.Children.Add(control);
                     control.SetValue(Grid.RowProperty, itemCount);
                     control.SetValue(Grid.ColumnProperty, this.column);

@@ -166,6 +166,7 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
 		public SpinButtonControl()
 		{
 			InitializeComponent();
+			base.DataContextChanged += DataContextChanged;
 
 			// These start-up limits make the spin edit accept any whole-number range until the
 			// consumer sets MinValue and MaxValue. Setting IsFloatValue to true later widens them

@@ -821,6 +821,7 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
     public TextBoxButtonControl()
     {
       InitializeComponent();
+      base.DataContextChanged += DataContextChanged;
 
       SetValue(ShowRegularButtonProperty, true);
       SetValue(ShowLibraryButtonProperty, true);

@@ -124,6 +124,7 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
             : base()
         {
             this.InitializeComponent();
+            base.DataContextChanged += DataContextChanged;
             this.SetValue(IsReadOnlyProperty, false);
             this.SetValue(IsEnabledProperty, true);
             
@@ -318,8 +319,7 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
         #endregion
 
         /// <summary>
-        /// This runs only if it is attached to DataContextChanged somewhere; neither the XAML nor
-        /// the constructor shown attaches it.
+        /// Attached to DataContextChanged in the constructor.
         /// </summary>
         private void DataContextChanged(object sender, System.Windows.DependencyPropertyChangedEventArgs e)
         {

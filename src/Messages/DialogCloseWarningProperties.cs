@@ -13,7 +13,6 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Messages
             MainModuleNumber = Convert.ToInt32(Resources.MainModuleNumber);
             SubModuleNumber = Convert.ToInt32(Resources.SubModuleNumber);
 
-            // Uses OkCancel while the caller checks for a No result.
             MessageCode = 1001;
             // Throws NullReferenceException when warningProperties is null.
             AddParameter(warningProperties.ToString());

@@ -175,6 +175,7 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.PropertyChanged
             string errorTypeMarker;
             switch(errorType)
             {
+                case Severity.Error:
                 case Severity.Critical:
                     // Stored text carries a severity marker, e.g.
                     // "ErrorType=Critical;ErrorContent=Too big", which bindings must parse.

@@ -22,8 +22,8 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.DialogBase.Helper
             var rawMessage = new DialogCloseWarningProperties(warningProperties);
 
             var result = rawMessage.Submit().Display();
-            // For this OkCancel message the result is tested against No, not Ok or Cancel.
-            if(result.DialogResult == DialogResultCode.No)
+            // Ok means the user still wants to close despite the warnings.
+            if(result.DialogResult == DialogResultCode.Ok)
                 return true;
 
             return false;
