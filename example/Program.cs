@@ -33,9 +33,8 @@ namespace DialogFoundationWPF.Example
         [STAThread]
         public static void Main()
         {
-            var part = new Part();
-            bool? result = new PartViewModel().ShowDialog(part, null);
-            Console.WriteLine("Dialog result: {0}; {1}, {2}, {3}, {4}", result, part.Name, part.Count, part.Weight, part.IsActive);
+            bool? result = new PartViewModel().ShowDialog(new Part(), null);
+            Console.WriteLine("Dialog result: {0}", result);
         }
     }
 }
