@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using System.Text.RegularExpressions;
 using System.Threading;
 using torneTec.SystemDesk.Core;
 using torneTec.SystemDesk.Core.Messages;
