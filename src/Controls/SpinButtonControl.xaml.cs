@@ -356,7 +356,7 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
 		/// <param name="e">The <see cref="DevExpress.Xpf.Editors.ValidationEventArgs"/> instance containing the event data.</param>
 		private void ValidateSpinButtonDouble(object sender, ValidationEventArgs e)
 		{
-			var doubleValue = (float)e.Value;
+			var doubleValue = (float)(decimal)e.Value;
 			var decimalValue = (decimal)e.Value;
 
 			var provider = CultureInfo.CreateSpecificCulture("en-US");
