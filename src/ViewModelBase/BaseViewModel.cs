@@ -540,7 +540,7 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.ViewModelBase
         }
         else if (this.WarningCount > 0)
         {
-          string errorText = WarningCount == 1 ? "is 1 invalid property" : "are " + WarningCount + " properties";
+          string errorText = WarningCount == 1 ? "is 1 property" : "are " + WarningCount + " properties";
           if (this.MessageBoxService.ShowDialogCloseWarningPropertiesDialog(errorText) == false)
           {
             return;
