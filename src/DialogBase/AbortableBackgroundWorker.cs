@@ -25,6 +25,12 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.DialogBase
                 e.Cancel = true; //We must set Cancel property to true!
                 Thread.ResetAbort(); //Prevents ThreadAbortException propagation
             }
+            finally
+            {
+                // Once the work is over the thread goes back to the pool, so Abort must no longer
+                // reach it.
+                workerThread = null;
+            }
         }
 
         public void Abort()

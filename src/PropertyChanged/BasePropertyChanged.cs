@@ -216,8 +216,8 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.PropertyChanged
         }
 
         /// <summary>
-        /// Null clears every property in all three lists. No count change is raised here, so bound
-        /// ErrorCount, WarningCount and InfoCount stay stale until the next add.
+        /// Null clears every property in all three lists. The counts are raised as changed, and so is
+        /// the property, or every property for null, so that bound error displays ask again.
         /// </summary>
         public virtual void DeleteError(string propertyName = null)
         {
@@ -233,6 +233,11 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.PropertyChanged
                 warningList.Clear();
                 infoList.Clear();
             }
+
+            OnPropertyChanged("ErrorCount");
+            OnPropertyChanged("WarningCount");
+            OnPropertyChanged("InfoCount");
+            OnPropertyChanged(propertyName);
         }
     }
 }

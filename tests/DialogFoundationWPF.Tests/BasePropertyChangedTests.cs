@@ -58,17 +58,22 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Tests
             viewModel.UpdateErrorState("bad", "Name");
             viewModel.UpdateErrorState("odd", "Name", Severity.Warning);
             viewModel.UpdateErrorState("odd", "Size", Severity.Warning);
+            var changed = new List<string>();
+            viewModel.PropertyChanged += (sender, e) => changed.Add(e.PropertyName);
 
             viewModel.UpdateErrorState(string.Empty, "Name");
 
             Assert.Equal(string.Empty, viewModel["Name"]);
             Assert.Equal(0, viewModel.ErrorCount);
             Assert.Equal(1, viewModel.WarningCount);
+            Assert.Equal(new[] { "ErrorCount", "WarningCount", "InfoCount", "Name" }, changed);
 
+            changed.Clear();
             viewModel.DeleteError(null);
 
             Assert.Equal(string.Empty, viewModel["Size"]);
             Assert.Equal(0, viewModel.WarningCount);
+            Assert.Contains("WarningCount", changed);
         }
 
         [Fact]

@@ -48,8 +48,16 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Tests
             Assert.Throws<ArgumentNullException>(() => new RelayCommand<string>(null));
         }
 
+        private class InlineWorker : AbortableBackgroundWorker
+        {
+            public void RunHere()
+            {
+                OnDoWork(new DoWorkEventArgs(null));
+            }
+        }
+
         [Fact]
-        public void AbortEndsRunningWorkAsCancelled()
+        public void AbortEndsRunningWorkAsCancelledAndLeavesTheThreadAloneOnceTheWorkIsDone()
         {
             var started = new ManualResetEventSlim();
             var completed = new ManualResetEventSlim();
@@ -72,6 +80,18 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Tests
 
             Assert.True(completed.Wait(10000));
             Assert.True(result.Cancelled);
+
+            var survived = false;
+            var thread = new Thread(() =>
+            {
+                var done = new InlineWorker();
+                done.RunHere();
+                done.Abort();
+                survived = true;
+            });
+            thread.Start();
+            Assert.True(thread.Join(10000));
+            Assert.True(survived);
         }
 
         [Fact]
