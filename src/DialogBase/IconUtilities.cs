@@ -23,6 +23,7 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.DialogBase
             Bitmap bitmap = icon.ToBitmap();
             // GetHbitmap creates an unmanaged GDI bitmap that the caller owns and must delete.
             IntPtr hBitmap = bitmap.GetHbitmap();
+            bitmap.Dispose();
 
             ImageSource wpfBitmap =
                 Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, Int32Rect.Empty,

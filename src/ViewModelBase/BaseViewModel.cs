@@ -342,9 +342,12 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.ViewModelBase
     /// <returns>Complete memberwise clone of the original instance.</returns>
     public object Clone()
     {
-      // The copy is shallow, so it shares the element, the dialog manager, the message box service
-      // and the command instances with this view model.
-      return this.MemberwiseClone();
+      // The copy is shallow, so it shares the element, the dialog manager and the message box
+      // service with this view model. Its OK, Cancel and Help commands are made anew on first use,
+      // so that they act on the copy.
+      var clone = (BaseViewModel<TObjectElement, TDialog>)this.MemberwiseClone();
+      clone.okCommand = clone.cancelCommand = clone.helpCommand = null;
+      return clone;
     }
 
     public ICommand OKButtonClicked

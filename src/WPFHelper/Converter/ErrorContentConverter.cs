@@ -24,15 +24,15 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.WPFHelper.Converter
                 return value;
             }
 
-            // Returns the text after "Tag=" from the first separated entry that contains it. For
+            // Returns the text after "Tag=" from the first separated entry that starts with it. For
             // example, with tag "Msg" and separator ";", "Id=3;Msg=Too long" gives "Too long".
             string findEntry = GetValueTag + "=";
 
             foreach (string s in strVal.Split(new string[] { Separator }, StringSplitOptions.RemoveEmptyEntries))
             {
-                if (s.Contains(findEntry))
+                if (s.StartsWith(findEntry, StringComparison.Ordinal))
                 {
-                    return s.Replace(findEntry, string.Empty);
+                    return s.Substring(findEntry.Length);
                 }
             }
             

@@ -29,11 +29,10 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.WPFHelper.Converter
 
         private string FormatAsBinaryExponent(double numericValue)
         {                        
-            // Zero gives negative infinity and negative numbers give NaN. Neither passes the
-            // rounding test, so both fall back to plain invariant text. For example, 8 gives
-            // "2^3".
+            // Zero gives negative infinity and negative numbers give NaN. Neither is a whole
+            // exponent, so both fall back to plain invariant text. For example, 8 gives "2^3".
             double value = Math.Log(numericValue, 2);
-            if (Math.Round(value) == value)
+            if (Math.Round(value) == value && !double.IsInfinity(value))
             {
                 return "2^" + value.ToString(NumberFormatInfo.InvariantInfo);
             }
@@ -66,13 +65,13 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.WPFHelper.Converter
                     double baseNumber = 2.0;
                     // The base is taken from the text before "^", so "10^3" gives 1000. A base or
                     // an exponent that cannot be parsed gives 0.
-                    if (!double.TryParse(stringValue.Substring(0, exponentIndex), out baseNumber))
+                    if (!double.TryParse(stringValue.Substring(0, exponentIndex), NumberStyles.Float | NumberStyles.AllowThousands, NumberFormatInfo.InvariantInfo, out baseNumber))
                     {
                         return 0;
                     }
 
                     double exponent = 0.0;
-                    if (!double.TryParse(stringValue.Substring(exponentIndex + 1, stringValue.Length - exponentIndex - 1), out exponent))
+                    if (!double.TryParse(stringValue.Substring(exponentIndex + 1, stringValue.Length - exponentIndex - 1), NumberStyles.Float | NumberStyles.AllowThousands, NumberFormatInfo.InvariantInfo, out exponent))
                     {
                         return 0;
                     }
@@ -80,8 +79,9 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.WPFHelper.Converter
                     return Math.Pow(baseNumber, exponent);
                 }
 
-                // Plain numbers are parsed, and text that cannot be parsed falls through to 0.
-                if (double.TryParse(stringValue, out result))
+                // Plain numbers are parsed as invariant text, the way Convert writes them, and text
+                // that cannot be parsed falls through to 0.
+                if (double.TryParse(stringValue, NumberStyles.Float | NumberStyles.AllowThousands, NumberFormatInfo.InvariantInfo, out result))
                 {
                     return result;
                 }
