@@ -93,7 +93,7 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
 		/// </value>
 		public IEnumerable ItemSource
 		{
-			get { return (IEnumerable)this.GetValue(ItemSourceProperty); }
+			get { return this.GetValue(ItemSourceProperty) as IEnumerable; }
 			set { this.SetValue(ItemSourceProperty, value); }
 		}
 
@@ -274,8 +274,8 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
 		/// </summary>
 		private static void ButtonCommandChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
-			// A null or non-command value is ignored, so the button keeps its previous command.
-			if (e.NewValue is ICommand)
+			// A null command clears the button's command; a non-command value is ignored.
+			if (e.NewValue == null || e.NewValue is ICommand)
 			{
 				ComboBoxButtonControl cmbbutton = (ComboBoxButtonControl)d;
 				cmbbutton.buttonRight.Command = e.NewValue as ICommand;

@@ -48,7 +48,7 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
 
         public IEnumerable ItemSource
         {
-            get { return (IEnumerable)GetValue(ItemSourceProperty); }
+            get { return GetValue(ItemSourceProperty) as IEnumerable; }
             set { SetValue(ItemSourceProperty, value); }
         }
 

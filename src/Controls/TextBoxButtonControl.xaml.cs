@@ -218,7 +218,7 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
           component.textBox.MaskType = MaskType.RegEx;
           // Same as the Double pattern plus an optional caret part with a signed integer. For
           // example, "2.5E3^-4" matches, and so does "7" on its own.
-          component.textBox.Mask = @"([-+]?([0-9]+[.])?[0-9]+([eE][-+]?[0-9]+)?([`^`][+-]?[0-9]+)?)";
+          component.textBox.Mask = @"([-+]?([0-9]+[.])?[0-9]+([eE][-+]?[0-9]+)?(\^[+-]?[0-9]+)?)";
           break;
         // Text and any other type drop the mask. MinValue and MaxValue are not touched here, so
         // they keep whatever the previous numeric type set.

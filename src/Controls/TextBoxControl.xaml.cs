@@ -192,6 +192,7 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
             {
                 userControl.labelItemRight.Content = e.NewValue;
                 userControl.labelItemRight.Margin = new Thickness(0, 5, 3, 3);
+                userControl.labelItemRight.Width = double.NaN;
             }
         }
 
@@ -251,7 +252,7 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
                     userControl.textBox.MaskType = MaskType.RegEx;
                     // Same as Double but also allows a "^" exponent suffix, e.g. "2.5^3", for the
                     // exponent converter format.
-                    userControl.textBox.Mask = @"([-+]?([0-9]+[.])?[0-9]+([eE][-+]?[0-9]+)?([`^`][+-]?[0-9]+)?)";
+                    userControl.textBox.Mask = @"([-+]?([0-9]+[.])?[0-9]+([eE][-+]?[0-9]+)?(\^[+-]?[0-9]+)?)";
                     break;
 
                 default:
@@ -275,12 +276,21 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
         {
             var userControl = (TextBoxControl)d;
 
-            // Multi-line settings are applied on any change, so setting MultiLine back to false
-            // does not undo them.
-            userControl.textBox.TextWrapping = TextWrapping.Wrap;
-            userControl.textBox.VerticalContentAlignment = VerticalAlignment.Top;
-            userControl.textBox.VerticalScrollBarVisibility = ScrollBarVisibility.Visible;
-            userControl.textBox.AcceptsReturn = true;
+            // Setting MultiLine back to false returns the text box to its single-line defaults.
+            if ((bool)e.NewValue)
+            {
+                userControl.textBox.TextWrapping = TextWrapping.Wrap;
+                userControl.textBox.VerticalContentAlignment = VerticalAlignment.Top;
+                userControl.textBox.VerticalScrollBarVisibility = ScrollBarVisibility.Visible;
+                userControl.textBox.AcceptsReturn = true;
+            }
+            else
+            {
+                userControl.textBox.ClearValue(TextEdit.TextWrappingProperty);
+                userControl.textBox.ClearValue(TextEdit.VerticalContentAlignmentProperty);
+                userControl.textBox.ClearValue(TextEdit.VerticalScrollBarVisibilityProperty);
+                userControl.textBox.ClearValue(TextEdit.AcceptsReturnProperty);
+            }
         }
 
         private static void IsReadOnlyChanged(DependencyObject d,

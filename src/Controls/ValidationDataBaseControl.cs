@@ -127,14 +127,14 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
 
         void ValidateUInt(object sender, ValidationEventArgs e)
         {
-            // Range checks run only when IsNullable is true; a non-nullable field is only checked
-            // for being empty.
-            if(ValidateNullabale(e) && IsNullable && ((string)e.Value) != string.Empty && ((string)e.Value) != null)
+            // An empty value is checked for emptiness alone; any other value is parsed and checked
+            // against the range.
+            if(ValidateNullabale(e) && ((string)e.Value) != string.Empty && ((string)e.Value) != null)
             {
                 var val = (string)e.Value;
 
-                // Trim leading '0'
-                val = val.Length > 1 ? val.TrimStart('0') : val;
+                // Trim leading '0', leaving one for a zero
+                val = val.Length > 1 ? val.TrimStart('0').PadLeft(1, '0') : val;
 
                 uint uival = 0;
 
@@ -148,12 +148,12 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
 
         void ValidateSInt(object sender, ValidationEventArgs e)
         {
-            if(ValidateNullabale(e) && IsNullable && ((string)e.Value) != string.Empty && ((string)e.Value) != null)
+            if(ValidateNullabale(e) && ((string)e.Value) != string.Empty && ((string)e.Value) != null)
             {
                 var val = (string)e.Value;
 
-                // Trim leading '0'
-                val = val.Length > 1 ? val.TrimStart('0') : val;
+                // Trim leading '0', leaving one for a zero
+                val = val.Length > 1 ? val.TrimStart('0').PadLeft(1, '0') : val;
 
                 // A lone minus sign, left during typing, is reported as invalid.
                 if(val != "-")
@@ -176,12 +176,12 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
             // Parses with the en-US culture, so the decimal separator is always a dot.
             IFormatProvider fi = CultureInfo.CreateSpecificCulture("en-US");
 
-            if(ValidateNullabale(e) && IsNullable && ((string)e.Value) != string.Empty && ((string)e.Value) != null)
+            if(ValidateNullabale(e) && ((string)e.Value) != string.Empty && ((string)e.Value) != null)
             {
                 var val = (string)e.Value;
 
-                // Trim leading '0'
-                val = val.Length > 1 ? val.TrimStart('0') : val;
+                // Trim leading '0', leaving one for a zero
+                val = val.Length > 1 ? val.TrimStart('0').PadLeft(1, '0') : val;
 
                 if(val != "-")
                 {
@@ -189,14 +189,14 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
 
                     var floatvalue = default(float);
 
-                    // "infinity" and "-infinity" are accepted in any case, even when
-                    // AsFloatAllowInfinity is false, and skip the range check.
-                    if(val.ToLower() == "infinity")
+                    // With AsFloatAllowInfinity, "infinity" and "-infinity" are accepted in any
+                    // case and skip the range check. NaN passes only with AsFloatAllowNaN.
+                    if(AsFloatAllowInfinity && val.ToLower() == "infinity")
                     {
                         RemoveValidationErrorFromViewModel(e);
                         floatvalue = Single.PositiveInfinity;
                     }
-                    else if(val.ToLower() == "-infinity")
+                    else if(AsFloatAllowInfinity && val.ToLower() == "-infinity")
                     {
                         RemoveValidationErrorFromViewModel(e);
                         floatvalue = Single.NegativeInfinity;
@@ -204,7 +204,7 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
                     else
                     {
                         bool isValidFloat = Single.TryParse(val, dynamicParseStyle, fi, out floatvalue);
-                        if(!isValidFloat || (floatvalue < MinValue || floatvalue > MaxValue))
+                        if(!isValidFloat || (floatvalue < MinValue || floatvalue > MaxValue) || (!AsFloatAllowNaN && Single.IsNaN(floatvalue)))
                             AddValidationErrorToViewModel(e, "Input must be a valid Float.");
                         else
                             RemoveValidationErrorFromViewModel(e);
@@ -219,12 +219,12 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
         {
             IFormatProvider fi = CultureInfo.CreateSpecificCulture("en-US");
 
-            if(ValidateNullabale(e) && IsNullable && ((string)e.Value) != string.Empty && ((string)e.Value) != null)
+            if(ValidateNullabale(e) && ((string)e.Value) != string.Empty && ((string)e.Value) != null)
             {
                 var val = (string)e.Value;
 
-                // Trim leading '0'
-                val = val.Length > 1 ? val.TrimStart('0') : val;
+                // Trim leading '0', leaving one for a zero
+                val = val.Length > 1 ? val.TrimStart('0').PadLeft(1, '0') : val;
 
                 if(val != "-")
                 {
@@ -246,7 +246,7 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
 
         void ValidateNumericTextExponent(object sender, ValidationEventArgs e)
         {
-            if(ValidateNullabale(e) && IsNullable && ((string)e.Value) != string.Empty && ((string)e.Value) != null)
+            if(ValidateNullabale(e) && ((string)e.Value) != string.Empty && ((string)e.Value) != null)
             {
                 var val = (string)e.Value;
 
@@ -257,15 +257,15 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
                     return;
                 }
 
-                // Trim leading '0'
-                val = val.Length > 1 ? val.TrimStart('0') : val;
+                // Trim leading '0', leaving one for a zero
+                val = val.Length > 1 ? val.TrimStart('0').PadLeft(1, '0') : val;
 
                 if(val != "-")
                 {
                     var doubleValue = default(double);
 
-                    // Parses with the current culture, unlike the Float and Double checks.
-                    bool isValidDouble = double.TryParse(val, out doubleValue);
+                    // Parses invariant text, as NumericTextExponentConverter writes it.
+                    bool isValidDouble = double.TryParse(val, NumberStyles.Float | NumberStyles.AllowThousands, NumberFormatInfo.InvariantInfo, out doubleValue);
                     if(isValidDouble && doubleValue <= 0)
                     {
                         AddValidationErrorToViewModel(e, "Input must not be less or equal to zero.");
@@ -287,7 +287,7 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
                         var baseValue = default(double);
                         var testSubstring = val.Substring(0, indexOfExponent);
 
-                        var isValidBaseValue = double.TryParse(testSubstring, out baseValue);
+                        var isValidBaseValue = double.TryParse(testSubstring, NumberStyles.Float | NumberStyles.AllowThousands, NumberFormatInfo.InvariantInfo, out baseValue);
                         if(!isValidBaseValue)
                         {
                             AddValidationErrorToViewModel(e, "Input must be a valid Double.");
@@ -299,7 +299,7 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
                         // because "3^4" does not parse.
                         var testSubstring2 = val.Substring(indexOfExponent + 1, val.Length - indexOfExponent - 1);
 
-                        var isValidExponentValue = double.TryParse(testSubstring2, out exponentValue);
+                        var isValidExponentValue = double.TryParse(testSubstring2, NumberStyles.Float | NumberStyles.AllowThousands, NumberFormatInfo.InvariantInfo, out exponentValue);
                         if(!isValidExponentValue)
                         {
                             AddValidationErrorToViewModel(e, "Input must be a valid Double.");
@@ -314,9 +314,12 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
                             return;
                         }
                     }
+                    else if(!isValidDouble)
+                    {
+                        AddValidationErrorToViewModel(e, "Input must be a valid Double.");
+                        return;
+                    }
 
-                    // Text that is neither a number nor holds "^" leaves doubleValue at 0, which
-                    // passes when MinValue is 0.
                     if(doubleValue < MinValue || doubleValue > MaxValue)
                         AddValidationErrorToViewModel(e, "Input exceeds defined limitations.");
                     else
@@ -332,7 +335,8 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
                 var val = (string)e.Value;
 
                 Uri uri;
-                if(!Uri.TryCreate(val, UriKind.Absolute, out uri))
+                // An empty value that ValidateNullabale allowed is no Uri to check.
+                if(!string.IsNullOrEmpty(val) && !Uri.TryCreate(val, UriKind.Absolute, out uri))
                 {
                     AddValidationErrorToViewModel(e, "Input must be an valid Uri.");
                     // After a bad Uri the user may still leave the editor.
@@ -346,12 +350,16 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
 
         /// <summary>
         /// Returns true when the field may be empty or has a value; for a non-nullable field an
-        /// empty or null value is marked invalid.
+        /// empty or null value is marked invalid. A nullable field drops an earlier error here, so
+        /// that clearing it after a bad entry leaves no error behind.
         /// </summary>
         bool ValidateNullabale(ValidationEventArgs e)
         {
             if(IsNullable)
+            {
+                RemoveValidationErrorFromViewModel(e);
                 return true;
+            }
 
             // Any value that is not a bool is cast to string, so other types throw
             // InvalidCastException.
