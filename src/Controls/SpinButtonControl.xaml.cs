@@ -361,7 +361,9 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
 
 			var provider = CultureInfo.CreateSpecificCulture("en-US");
 
-			if (decimalValue < (decimal)MinValue || decimalValue > (decimal)MaxValue)
+			// Compared as doubles: the decimal-range limits that IsFloatValue sets do not convert
+			// back to decimal.
+			if ((double)decimalValue < MinValue || (double)decimalValue > MaxValue)
 			{
 				AddValidationErrorToViewModel(e, "Input must be an valid Decimal.");
 			}
