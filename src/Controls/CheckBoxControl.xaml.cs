@@ -107,7 +107,7 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
 
 			// A null label clears the content to an empty string, so no stale text stays on the
 			// check box.
-			if (((string)(e.NewValue)) == null)
+			if (e.NewValue == null)
 			{
 				tb.checkBox.Content = string.Empty;
 			}

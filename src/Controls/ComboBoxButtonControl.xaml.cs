@@ -105,7 +105,7 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
 		/// </value>
 		public object SelectedItem
 		{
-			get { return this.GetValue(SelectedItemProperty) as object; }
+			get { return this.GetValue(SelectedItemProperty); }
 			set { this.SetValue(SelectedItemProperty, value); }
 		}
 
@@ -215,7 +215,7 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
 
 			// A null label collapses the label column to zero width; any text gives it a star
 			// share of the row.
-			if(((string)(e.NewValue)) == null)
+			if(e.NewValue == null)
 			{
 				tb.labelItem.Text = string.Empty;
 				tb.labelColumn.Width = new GridLength(0);

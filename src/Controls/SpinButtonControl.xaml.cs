@@ -5,7 +5,6 @@ using System.Windows;
 using torneTec.SystemDesk.DialogFoundationWPF.DialogBase.Helper;
 using DevExpress.Xpf.Editors;
 using System.Windows.Controls;
-using System.Globalization;
 using torneTec.SystemDesk.DialogFoundationWPF.ViewModelBase;
 
 #endregion using
@@ -356,10 +355,7 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
 		/// <param name="e">The <see cref="DevExpress.Xpf.Editors.ValidationEventArgs"/> instance containing the event data.</param>
 		private void ValidateSpinButtonDouble(object sender, ValidationEventArgs e)
 		{
-			var doubleValue = (float)(decimal)e.Value;
 			var decimalValue = (decimal)e.Value;
-
-			var provider = CultureInfo.CreateSpecificCulture("en-US");
 
 			// Compared as doubles: the decimal-range limits that IsFloatValue sets do not convert
 			// back to decimal.

@@ -230,11 +230,11 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
                     
 					// The Infinity and NaN options are read only when ValueType changes, so they
 					// have to be set before ValueType to take effect.
-					if ((bool)userControl.AsFloatAllowInfinity)
+					if (userControl.AsFloatAllowInfinity)
                     {
                         userControl.textBox.Mask += @"|(Infinity)|(-Infinity)";
                     }
-                    if ((bool)userControl.AsFloatAllowNaN)
+                    if (userControl.AsFloatAllowNaN)
                     {
                         userControl.textBox.Mask += @"|(NaN)";
                     }

@@ -72,7 +72,7 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.DialogBase
             {
                 // Invoke sends the access to the progress bar's dispatcher thread, so this can be
                 // read from any thread; the caller blocks until it returns.
-                return (double)this.progressBar.Dispatcher.Invoke(new Func<double>(() => this.progressBar.Value));
+                return this.progressBar.Dispatcher.Invoke(new Func<double>(() => this.progressBar.Value));
             }
             set
             {

@@ -19,11 +19,6 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.PropertyChanged
         protected internal readonly Dictionary<string, string> warningList = new Dictionary<string, string>();
         protected internal readonly Dictionary<string, string> infoList = new Dictionary<string, string>();
 
-        /// <summary>
-        /// Static and never assigned or read here.
-        /// </summary>
-        static PropertyChangedEventHandler propertyChangedCaller;
-
         #region INotifyPropertyChanged Members
 
         /// <summary>

@@ -28,7 +28,7 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.DialogBase.Helper
                 // split and "Display HTML With" after.
                 string splittedText = Regex.Replace(displayText, "([A-Z][a-z])", " $1", RegexOptions.Compiled).Trim();
 
-                string[] words = splittedText.Split(Convert.ToChar(" "));
+                string[] words = splittedText.Split(' ');
 
                 for(int i = 0; i < words.Length; ++i)
                 {
@@ -64,7 +64,7 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.DialogBase.Helper
             {
                 string splittedText = TitleCaps(displayText);
 
-                string[] words = splittedText.Split(Convert.ToChar(" "));
+                string[] words = splittedText.Split(' ');
 
                 // Starts at 1 so the first word keeps its capital.
                 for(int i = 1; i < words.Length; ++i)

@@ -40,7 +40,7 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.DialogBase.Helper
             "HideCloseButton",
             typeof(bool),
             OwnerType,
-            new FrameworkPropertyMetadata((bool)false, new PropertyChangedCallback(HideCloseButtonChangedCallback))
+            new FrameworkPropertyMetadata(false, new PropertyChangedCallback(HideCloseButtonChangedCallback))
         );
 
         [System.Windows.AttachedPropertyBrowsableForType(typeof(System.Windows.Window))]
@@ -158,7 +158,7 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.DialogBase.Helper
             "IsHiddenCloseButton",
             typeof(bool),
             OwnerType,
-            new FrameworkPropertyMetadata((bool)false)
+            new FrameworkPropertyMetadata(false)
         );
         public static readonly DependencyProperty IsHiddenCloseButtonProperty = IsHiddenCloseButtonKey.DependencyProperty;
 
@@ -182,7 +182,7 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.DialogBase.Helper
             "HideMaxButton",
             typeof(bool),
             OwnerType,
-            new FrameworkPropertyMetadata((bool)false, new PropertyChangedCallback(HideMaxButtonChangedCallback))
+            new FrameworkPropertyMetadata(false, new PropertyChangedCallback(HideMaxButtonChangedCallback))
         );
 
         [System.Windows.AttachedPropertyBrowsableForType(typeof(System.Windows.Window))]
@@ -283,7 +283,7 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.DialogBase.Helper
             "IsHiddenMaxButton",
             typeof(bool),
             OwnerType,
-            new FrameworkPropertyMetadata((bool)false)
+            new FrameworkPropertyMetadata(false)
         );
 
         public static readonly DependencyProperty IsHiddenMaxButtonProperty = IsHiddenMaxButtonKey.DependencyProperty;
@@ -308,7 +308,7 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.DialogBase.Helper
             "HideMinButton",
             typeof(bool),
             OwnerType,
-            new FrameworkPropertyMetadata((bool)false, new PropertyChangedCallback(HideMinButtonChangedCallback))
+            new FrameworkPropertyMetadata(false, new PropertyChangedCallback(HideMinButtonChangedCallback))
         );
 
         [System.Windows.AttachedPropertyBrowsableForType(typeof(System.Windows.Window))]
@@ -409,7 +409,7 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.DialogBase.Helper
             "IsHiddenMinButton",
             typeof(bool),
             OwnerType,
-            new FrameworkPropertyMetadata((bool)false)
+            new FrameworkPropertyMetadata(false)
         );
 
         public static readonly DependencyProperty IsHiddenMinButtonProperty = IsHiddenMinButtonKey.DependencyProperty;
