@@ -120,7 +120,7 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
 
                 // Text and any other type only check for emptiness.
                 default:
-                    ValidateNullabale(e);
+                    ValidateNullable(e);
                     break;
             }
         }
@@ -129,7 +129,7 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
         {
             // An empty value is checked for emptiness alone; any other value is parsed and checked
             // against the range.
-            if(ValidateNullabale(e) && ((string)e.Value) != string.Empty && ((string)e.Value) != null)
+            if(ValidateNullable(e) && ((string)e.Value) != string.Empty && ((string)e.Value) != null)
             {
                 var val = (string)e.Value;
 
@@ -148,7 +148,7 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
 
         void ValidateSInt(object sender, ValidationEventArgs e)
         {
-            if(ValidateNullabale(e) && ((string)e.Value) != string.Empty && ((string)e.Value) != null)
+            if(ValidateNullable(e) && ((string)e.Value) != string.Empty && ((string)e.Value) != null)
             {
                 var val = (string)e.Value;
 
@@ -176,7 +176,7 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
             // Parses with the en-US culture, so the decimal separator is always a dot.
             IFormatProvider fi = CultureInfo.CreateSpecificCulture("en-US");
 
-            if(ValidateNullabale(e) && ((string)e.Value) != string.Empty && ((string)e.Value) != null)
+            if(ValidateNullable(e) && ((string)e.Value) != string.Empty && ((string)e.Value) != null)
             {
                 var val = (string)e.Value;
 
@@ -185,8 +185,6 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
 
                 if(val != "-")
                 {
-                    var dynamicParseStyle = NumberStyles.Float;
-
                     var floatvalue = default(float);
 
                     // With AsFloatAllowInfinity, "infinity" and "-infinity" are accepted in any
@@ -203,7 +201,7 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
                     }
                     else
                     {
-                        bool isValidFloat = Single.TryParse(val, dynamicParseStyle, fi, out floatvalue);
+                        bool isValidFloat = Single.TryParse(val, NumberStyles.Float, fi, out floatvalue);
                         if(!isValidFloat || (floatvalue < MinValue || floatvalue > MaxValue) || (!AsFloatAllowNaN && Single.IsNaN(floatvalue)))
                             AddValidationErrorToViewModel(e, "Input must be a valid Float.");
                         else
@@ -219,7 +217,7 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
         {
             IFormatProvider fi = CultureInfo.CreateSpecificCulture("en-US");
 
-            if(ValidateNullabale(e) && ((string)e.Value) != string.Empty && ((string)e.Value) != null)
+            if(ValidateNullable(e) && ((string)e.Value) != string.Empty && ((string)e.Value) != null)
             {
                 var val = (string)e.Value;
 
@@ -228,13 +226,11 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
 
                 if(val != "-")
                 {
-                    var dynamicParseStyle = NumberStyles.Float;
-
                     double doubleValue;
 
                     // Uses the same message as the Float check.
-                    bool isValidFloat = double.TryParse(val, dynamicParseStyle, fi, out doubleValue);
-                    if(!isValidFloat || (doubleValue < MinValue || doubleValue > MaxValue))
+                    bool isValidDouble = double.TryParse(val, NumberStyles.Float, fi, out doubleValue);
+                    if(!isValidDouble || (doubleValue < MinValue || doubleValue > MaxValue))
                         AddValidationErrorToViewModel(e, "Input must be a valid Float.");
                     else
                         RemoveValidationErrorFromViewModel(e);
@@ -246,7 +242,7 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
 
         void ValidateNumericTextExponent(object sender, ValidationEventArgs e)
         {
-            if(ValidateNullabale(e) && ((string)e.Value) != string.Empty && ((string)e.Value) != null)
+            if(ValidateNullable(e) && ((string)e.Value) != string.Empty && ((string)e.Value) != null)
             {
                 var val = (string)e.Value;
 
@@ -285,9 +281,9 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
                         }
 
                         var baseValue = default(double);
-                        var testSubstring = val.Substring(0, indexOfExponent);
+                        var baseText = val.Substring(0, indexOfExponent);
 
-                        var isValidBaseValue = double.TryParse(testSubstring, NumberStyles.Float | NumberStyles.AllowThousands, NumberFormatInfo.InvariantInfo, out baseValue);
+                        var isValidBaseValue = double.TryParse(baseText, NumberStyles.Float | NumberStyles.AllowThousands, NumberFormatInfo.InvariantInfo, out baseValue);
                         if(!isValidBaseValue)
                         {
                             AddValidationErrorToViewModel(e, "Input must be a valid Double.");
@@ -297,9 +293,9 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
                         var exponentValue = default(double);
                         // Everything after the first caret is the exponent, so "2^3^4" fails
                         // because "3^4" does not parse.
-                        var testSubstring2 = val.Substring(indexOfExponent + 1, val.Length - indexOfExponent - 1);
+                        var exponentText = val.Substring(indexOfExponent + 1, val.Length - indexOfExponent - 1);
 
-                        var isValidExponentValue = double.TryParse(testSubstring2, NumberStyles.Float | NumberStyles.AllowThousands, NumberFormatInfo.InvariantInfo, out exponentValue);
+                        var isValidExponentValue = double.TryParse(exponentText, NumberStyles.Float | NumberStyles.AllowThousands, NumberFormatInfo.InvariantInfo, out exponentValue);
                         if(!isValidExponentValue)
                         {
                             AddValidationErrorToViewModel(e, "Input must be a valid Double.");
@@ -330,12 +326,12 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
 
         void ValidateUri(object sender, ValidationEventArgs e)
         {
-            if(ValidateNullabale(e))
+            if(ValidateNullable(e))
             {
                 var val = (string)e.Value;
 
                 Uri uri;
-                // An empty value that ValidateNullabale allowed is no Uri to check.
+                // An empty value that ValidateNullable allowed is no Uri to check.
                 if(!string.IsNullOrEmpty(val) && !Uri.TryCreate(val, UriKind.Absolute, out uri))
                 {
                     AddValidationErrorToViewModel(e, "Input must be an valid Uri.");
@@ -353,7 +349,7 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
         /// empty or null value is marked invalid. A nullable field drops an earlier error here, so
         /// that clearing it after a bad entry leaves no error behind.
         /// </summary>
-        bool ValidateNullabale(ValidationEventArgs e)
+        bool ValidateNullable(ValidationEventArgs e)
         {
             if(IsNullable)
             {

@@ -431,12 +431,10 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.ViewModelBase
       
       this.dialog.DataContext = this;
 
-      // The null check alone decides this branch, since the parameter is already typed as
-      // IDialogManagerWPF. With no manager the dialog opens unattached and DialogManager keeps its
-      // previous value.
-      if (null != dialogManager && dialogManager is IDialogManagerWPF)
+      // With no manager the dialog opens unattached and DialogManager keeps its previous value.
+      if (null != dialogManager)
       {
-        this.DialogManager = (IDialogManagerWPF)dialogManager;
+        this.DialogManager = dialogManager;
 
         this.DialogManager.AttatchToMainForm(this.dialog);
       }
@@ -447,11 +445,11 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.ViewModelBase
 
       // Stays false when the dialog is skipped for a deleted element, so callers see the same
       // result as a cancel.
-      Nullable<bool> DialogResult = false;
+      Nullable<bool> dialogResult = false;
 
       if (this.IsElementDeleted == false)
       {
-        DialogResult = this.dialog.ShowDialog();
+        dialogResult = this.dialog.ShowDialog();
       }
       else
       {
@@ -478,7 +476,7 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.ViewModelBase
 
       this.dialog = null;
 
-      return DialogResult;
+      return dialogResult;
     }
 
     /// <summary>
