@@ -361,7 +361,7 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
 			// back to decimal.
 			if ((double)decimalValue < MinValue || (double)decimalValue > MaxValue)
 			{
-				AddValidationErrorToViewModel(e, "Input must be an valid Decimal.");
+				AddValidationErrorToViewModel(e, "Input must be a valid Float.");
 			}
 			else
 			{
