@@ -162,6 +162,16 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
 
 		#endregion Properties
 
+		/// <summary>
+		/// MinValue and MaxValue are the base control's; these callbacks pass them on to the spin
+		/// edit.
+		/// </summary>
+		static SpinButtonControl()
+		{
+			MinValueProperty.OverrideMetadata(typeof(SpinButtonControl), new PropertyMetadata(MinValueChanged));
+			MaxValueProperty.OverrideMetadata(typeof(SpinButtonControl), new PropertyMetadata(MaxValueChanged));
+		}
+
 		public SpinButtonControl()
 		{
 			InitializeComponent();
@@ -274,11 +284,11 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
 		{
 			var s = (SpinButtonControl)d;
 
-			// Only decimal values reach the editor's lower limit. Any other type leaves the
-			// editor's current limit unchanged.
-			if (e.NewValue != null && e.NewValue is decimal)
+			// The double limit is held to the decimal range, which the editor's decimal limit
+			// cannot leave.
+			if (e.NewValue != null && e.NewValue is double)
 			{
-				s.spinEdit.MinValue = (decimal)e.NewValue;
+				s.spinEdit.MinValue = ToDecimalLimit((double)e.NewValue);
 			}
 		}
 
@@ -291,11 +301,24 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
 		{
 			var s = (SpinButtonControl)d;
 
-			// As with MinValue, only a decimal value updates the editor's upper limit.
-			if (e.NewValue != null && e.NewValue is decimal)
+			// As with MinValue, the limit is held to the decimal range.
+			if (e.NewValue != null && e.NewValue is double)
 			{
-				s.spinEdit.MaxValue = (decimal)e.NewValue;
+				s.spinEdit.MaxValue = ToDecimalLimit((double)e.NewValue);
 			}
+		}
+
+		/// <summary>
+		/// The decimal range as a double rounds outwards and no longer converts to decimal, so the
+		/// ends of the range are given as Decimal.MinValue and Decimal.MaxValue.
+		/// </summary>
+		private static decimal ToDecimalLimit(double limit)
+		{
+			if (limit <= (double)Decimal.MinValue)
+				return Decimal.MinValue;
+			if (limit >= (double)Decimal.MaxValue)
+				return Decimal.MaxValue;
+			return (decimal)limit;
 		}
 
 		/// <summary>
