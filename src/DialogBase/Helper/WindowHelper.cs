@@ -143,7 +143,7 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.DialogBase.Helper
             {
                 var w = (Window)sender;
 
-                HideCloseButton(w);
+                ShowCloseButton(w);
 
                 w.Loaded -= ShowWhenLoadedDelegate;
             }
@@ -272,9 +272,9 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.DialogBase.Helper
             {
                 var w = (Window)sender;
 
-                HideMaxButton(w);
+                ShowMaxButton(w);
 
-                w.Loaded -= ShowWhenLoadedDelegate;
+                w.Loaded -= ShowMaxWhenLoadedDelegate;
             }
         };
 
@@ -398,9 +398,9 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.DialogBase.Helper
             {
                 var w = (Window)sender;
 
-                HideMinButton(w);
+                ShowMinButton(w);
 
-                w.Loaded -= ShowWhenLoadedDelegate;
+                w.Loaded -= ShowMinWhenLoadedDelegate;
             }
         };
 
