@@ -10,6 +10,7 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Tests
         {
             Assert.Equal("Display Component Name", GuiTextFormat.TitleCaps("DisplayComponentName"));
             Assert.Equal("Open SWC API File", GuiTextFormat.TitleCaps("OpenSwcApiFile"));
+            Assert.Equal("Display HTML With Acronyms", GuiTextFormat.TitleCaps("DisplayHTMLWithAcronyms"));
         }
 
         [Fact]

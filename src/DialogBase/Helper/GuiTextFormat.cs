@@ -15,7 +15,7 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.DialogBase.Helper
         /// </summary>
         /// <example>
         /// "DisplayComponentNameThatIsTooLong" -> "Display Component Name That Is Too Long"
-        /// "DisplayHTMLWithACronyms" -> "Display HTML With ACronyms"
+        /// "DisplayHTMLWithAcronyms" -> "Display HTML With Acronyms"
         /// </example>
         /// <param name="displayText">String to convert</param>
         /// <returns>converted string</returns>
@@ -23,10 +23,10 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.DialogBase.Helper
         {
             if(!String.IsNullOrEmpty(displayText))
             {
-                // Inserts a space before each capital followed by a lower case letter, so a run of
-                // capitals stays one word: "DisplayHTMLWith" gives "Display HTMLWith" before the
-                // split and "Display HTML With" after.
-                string splittedText = Regex.Replace(displayText, "([A-Z][a-z])", " $1", RegexOptions.Compiled).Trim();
+                // Inserts a space before each capital followed by a lower case letter and before
+                // each capital after a lower case letter, so a run of capitals stays one word:
+                // "DisplayHTMLWith" gives "Display HTML With".
+                string splittedText = Regex.Replace(displayText, "([A-Z][a-z]|(?<=[a-z])[A-Z])", " $1", RegexOptions.Compiled).Trim();
 
                 string[] words = splittedText.Split(' ');
 
