@@ -22,7 +22,7 @@ namespace torneTec.SystemDesk.DialogFoundationWPF.Controls
 		/// <summary>
 		///   LeftMargin property.
 		/// </summary>
-		public static readonly DependencyProperty LeftMarginProperty = DependencyProperty.RegisterAttached("LeftMargin", typeof(double), typeof(TextBoxControl), new PropertyMetadata(new PropertyChangedCallback(LeftMarginChanged)));
+		public static readonly DependencyProperty LeftMarginProperty = DependencyProperty.RegisterAttached("LeftMargin", typeof(double), typeof(CheckBoxControl), new PropertyMetadata(new PropertyChangedCallback(LeftMarginChanged)));
 
 		/// <summary>
 		/// IsChecked property.
